@@ -195,7 +195,7 @@ namespace Licensing
                 key = "";
                 if (first)
                 {
-                    byte[] hash = k.Utilities.ayi(Encoding.Unicode.GetBytes(bfl()));
+                    byte[] hash = k.Utilities.ayi(Encoding.Unicode.GetBytes(GetUserName()));
                     key = hash[3].ToString(k.Utilities.ayk(1578));
                     key += hash[11].ToString(k.Utilities.ayk(1578)) + k.Utilities.ayk(60);
                 }
@@ -210,7 +210,7 @@ namespace Licensing
                 {
                     // Hash indexes go up to 15 across these builders, so ayi must return at least
                     // 16 bytes or an IndexOutOfRangeException is thrown.
-                    byte[] hash = k.Utilities.ayi(Encoding.Unicode.GetBytes(bfd()));
+                    byte[] hash = k.Utilities.ayi(Encoding.Unicode.GetBytes(GetHardwareSignature()));
                     key += hash[3].ToString(k.Utilities.ayk(1578));
                     key += hash[11].ToString(k.Utilities.ayk(1578)) + k.Utilities.ayk(60);
                 }
@@ -224,7 +224,7 @@ namespace Licensing
                 }
                 if (third)
                 {
-                    byte[] hash = k.Utilities.ayi(Encoding.Unicode.GetBytes(bff()));
+                    byte[] hash = k.Utilities.ayi(Encoding.Unicode.GetBytes(GetAdapterMacAddress()));
                     key += hash[3].ToString(k.Utilities.ayk(1578));
                     key += hash[11].ToString(k.Utilities.ayk(1578)) + k.Utilities.ayk(60);
                 }
@@ -236,7 +236,7 @@ namespace Licensing
                 }
                 if (fourth)
                 {
-                    byte[] hash = k.Utilities.ayi(Encoding.Unicode.GetBytes(bfe()));
+                    byte[] hash = k.Utilities.ayi(Encoding.Unicode.GetBytes(GetConfiguredMacAddress()));
                     key += hash[3].ToString(k.Utilities.ayk(1578));
                     key += hash[11].ToString(k.Utilities.ayk(1578)) + k.Utilities.ayk(60);
                 }
@@ -248,7 +248,7 @@ namespace Licensing
                 }
                 if (fifth)
                 {
-                    byte[] hash = k.Utilities.ayi(Encoding.Unicode.GetBytes(bfq()));
+                    byte[] hash = k.Utilities.ayi(Encoding.Unicode.GetBytes(GetModulePath()));
                     key += hash[3].ToString(k.Utilities.ayk(1578));
                     key += hash[11].ToString(k.Utilities.ayk(1578)) + k.Utilities.ayk(60);
                 }
@@ -262,7 +262,7 @@ namespace Licensing
                 // separators.
                 if (sixth)
                 {
-                    byte[] hash = k.Utilities.ayi(Encoding.Unicode.GetBytes(bfm()));
+                    byte[] hash = k.Utilities.ayi(Encoding.Unicode.GetBytes(GetAdaptersInfoAddress()));
                     key += hash[3].ToString(k.Utilities.ayk(1578));
                     key += hash[11].ToString(k.Utilities.ayk(1578));
                 }
@@ -297,8 +297,9 @@ namespace Licensing
         }
 
         /// <summary>
-        /// Same group layout as BuildKeyFromPrimaryCache, except the fifth group hashes bfn instead
-        /// of bfq. A key built by one builder will not match the other when the fifth flag is set.
+        /// Same group layout as BuildKeyFromPrimaryCache, except the fifth group hashes
+        /// GetPhysicalMacAddress instead of GetModulePath. A key built by one builder will not
+        /// match the other when the fifth flag is set.
         /// </summary>
         internal static string BuildKeyFromSecondaryCache(bool second, bool third, bool fourth, bool fifth, bool first, bool sixth, bool useCache)
         {
@@ -312,7 +313,7 @@ namespace Licensing
 
                 if (first)
                 {
-                    byte[] hash = k.Utilities.ayi(Encoding.Unicode.GetBytes(bfl()));
+                    byte[] hash = k.Utilities.ayi(Encoding.Unicode.GetBytes(GetUserName()));
                     key = hash[3].ToString(k.Utilities.ayk(1578));
                     key += hash[11].ToString(k.Utilities.ayk(1578)) + k.Utilities.ayk(60);
                 }
@@ -322,7 +323,7 @@ namespace Licensing
                 }
                 if (second)
                 {
-                    byte[] hash = k.Utilities.ayi(Encoding.Unicode.GetBytes(bfd()));
+                    byte[] hash = k.Utilities.ayi(Encoding.Unicode.GetBytes(GetHardwareSignature()));
                     key += hash[3].ToString(k.Utilities.ayk(1578));
                     key += hash[11].ToString(k.Utilities.ayk(1578)) + k.Utilities.ayk(60);
                 }
@@ -334,7 +335,7 @@ namespace Licensing
                 }
                 if (third)
                 {
-                    byte[] hash = k.Utilities.ayi(Encoding.Unicode.GetBytes(bff()));
+                    byte[] hash = k.Utilities.ayi(Encoding.Unicode.GetBytes(GetAdapterMacAddress()));
                     key += hash[3].ToString(k.Utilities.ayk(1578));
                     key += hash[11].ToString(k.Utilities.ayk(1578)) + k.Utilities.ayk(60);
                 }
@@ -346,7 +347,7 @@ namespace Licensing
                 }
                 if (fourth)
                 {
-                    byte[] hash = k.Utilities.ayi(Encoding.Unicode.GetBytes(bfe()));
+                    byte[] hash = k.Utilities.ayi(Encoding.Unicode.GetBytes(GetConfiguredMacAddress()));
                     key += hash[3].ToString(k.Utilities.ayk(1578));
                     key += hash[11].ToString(k.Utilities.ayk(1578)) + k.Utilities.ayk(60);
                 }
@@ -358,7 +359,7 @@ namespace Licensing
                 }
                 if (fifth)
                 {
-                    byte[] hash = k.Utilities.ayi(Encoding.Unicode.GetBytes(bfn()));
+                    byte[] hash = k.Utilities.ayi(Encoding.Unicode.GetBytes(GetPhysicalMacAddress()));
                     key += hash[3].ToString(k.Utilities.ayk(1578));
                     key += hash[11].ToString(k.Utilities.ayk(1578)) + k.Utilities.ayk(60);
                 }
@@ -370,7 +371,7 @@ namespace Licensing
                 }
                 if (sixth)
                 {
-                    byte[] hash = k.Utilities.ayi(Encoding.Unicode.GetBytes(bfm()));
+                    byte[] hash = k.Utilities.ayi(Encoding.Unicode.GetBytes(GetAdaptersInfoAddress()));
                     key += hash[3].ToString(k.Utilities.ayk(1578));
                     key += hash[11].ToString(k.Utilities.ayk(1578));
                 }
@@ -456,8 +457,9 @@ namespace Licensing
         }
 
         /// <summary>
-        /// Differs from the other builders in the third group (bfh) and the fifth group (bfp). Both
-        /// must stay as they are for keys this builder produced earlier to still match.
+        /// Differs from the other builders in the third group (GetPhysicalMacAddress) and the fifth
+        /// group (GetAdapterMacAddress). Both must stay as they are for keys this builder produced
+        /// earlier to still match.
         /// </summary>
         internal static string BuildKeyFromTertiaryCache(bool second, bool third, bool fourth, bool fifth, bool first, bool sixth, bool useCache)
         {
@@ -470,7 +472,7 @@ namespace Licensing
                 key = "";
                 if (first)
                 {
-                    byte[] hash = k.Utilities.ayi(Encoding.Unicode.GetBytes(bfl()));
+                    byte[] hash = k.Utilities.ayi(Encoding.Unicode.GetBytes(GetUserName()));
                     key = hash[3].ToString(k.Utilities.ayk(1578));
                     key += hash[11].ToString(k.Utilities.ayk(1578)) + k.Utilities.ayk(60);
                 }
@@ -480,7 +482,7 @@ namespace Licensing
                 }
                 if (second)
                 {
-                    byte[] hash = k.Utilities.ayi(Encoding.Unicode.GetBytes(bfd()));
+                    byte[] hash = k.Utilities.ayi(Encoding.Unicode.GetBytes(GetHardwareSignature()));
                     key += hash[3].ToString(k.Utilities.ayk(1578));
                     key += hash[11].ToString(k.Utilities.ayk(1578)) + k.Utilities.ayk(60);
                 }
@@ -492,7 +494,7 @@ namespace Licensing
                 }
                 if (third)
                 {
-                    byte[] hash = k.Utilities.ayi(Encoding.Unicode.GetBytes(bfh()));
+                    byte[] hash = k.Utilities.ayi(Encoding.Unicode.GetBytes(GetPhysicalMacAddress()));
                     key += hash[3].ToString(k.Utilities.ayk(1578));
                     key += hash[11].ToString(k.Utilities.ayk(1578)) + k.Utilities.ayk(60);
                 }
@@ -504,7 +506,7 @@ namespace Licensing
                 }
                 if (fourth)
                 {
-                    byte[] hash = k.Utilities.ayi(Encoding.Unicode.GetBytes(bfe()));
+                    byte[] hash = k.Utilities.ayi(Encoding.Unicode.GetBytes(GetConfiguredMacAddress()));
                     key += hash[3].ToString(k.Utilities.ayk(1578));
                     key += hash[11].ToString(k.Utilities.ayk(1578)) + k.Utilities.ayk(60);
                 }
@@ -516,7 +518,7 @@ namespace Licensing
                 }
                 if (fifth)
                 {
-                    byte[] hash = k.Utilities.ayi(Encoding.Unicode.GetBytes(bfp()));
+                    byte[] hash = k.Utilities.ayi(Encoding.Unicode.GetBytes(GetAdapterMacAddress()));
                     key += hash[3].ToString(k.Utilities.ayk(1578));
                     key += hash[11].ToString(k.Utilities.ayk(1578)) + k.Utilities.ayk(60);
                 }
@@ -528,7 +530,7 @@ namespace Licensing
                 }
                 if (sixth)
                 {
-                    byte[] hash = k.Utilities.ayi(Encoding.Unicode.GetBytes(bfm()));
+                    byte[] hash = k.Utilities.ayi(Encoding.Unicode.GetBytes(GetAdaptersInfoAddress()));
                     key += hash[3].ToString(k.Utilities.ayk(1578));
                     key += hash[11].ToString(k.Utilities.ayk(1578));
                 }

@@ -384,11 +384,62 @@ namespace Licensing {
 				return block;
 			}
 		}
+		// Each machine identifier is looked up once: the bool says it was tried, the string keeps
+		// the result. bcd holds the short address hashes that IsKnownAdapter looks up.
+		private static string bbx;
+		private static string bbz;
+		private static string altLicenseeName;
+		private static string bce;
+		private static string bcg;
+		private static bool bby;
+		private static bool bca;
+		private static bool bcc;
+		private static bool bcf;
+		private static bool bch;
+		private static Hashtable bcd = new Hashtable();
+
+		/// <summary>
+		/// IP_ADAPTER_INFO up to the address; the fields after it are left out.
+		/// </summary>
+		[StructLayout(LayoutKind.Sequential, CharSet = CharSet.Ansi)]
+		internal struct BFOBv6LJMQrq0oH9cx
+		{
+			internal IntPtr Next;
+			internal int ComboIndex;
+			[MarshalAs(UnmanagedType.ByValTStr, SizeConst = 260)]
+			internal string AdapterName;
+			[MarshalAs(UnmanagedType.ByValTStr, SizeConst = 132)]
+			internal string Description;
+			internal uint df50wmniL8;
+			[MarshalAs(UnmanagedType.ByValArray, SizeConst = 8)]
+			internal byte[] Hbb0CVuWR9;
+		}
+
+		[DllImport("iphlpapi.dll", EntryPoint = "GetAdaptersInfo")]
+		private static extern int bfr(IntPtr buffer, ref long size);
+
 		internal static ManagementObjectCollection GetWmiInstances(string className)
 		{
 			ManagementClass managementClass = new ManagementClass(className);
 			ManagementObjectCollection instances = managementClass.GetInstances();
 			return instances;
+		}
+		/// <summary>
+		/// The property's text on the first instance of the class that has it, or "".
+		/// </summary>
+		private static string bfi(string className, string property)
+		{
+			return bfj(GetWmiInstances(className), property);
+		}
+
+		private static string bfj(ManagementObjectCollection instances, string property)
+		{
+			foreach (ManagementObject instance in instances)
+			{
+				if (instance[property] != null)
+				return instance[property].ToString();
+			}
+			return "";
 		}
 		private static string GetHardwareSignature()
 		{

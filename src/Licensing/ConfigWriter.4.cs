@@ -66,7 +66,7 @@ namespace Licensing {
 								@do = true;
 							} break;
 							case "IsITaniumLicense": {
-								Tracked = ParseBool(by[@if * 2 + 1]);
+								Available = ParseBool(by[@if * 2 + 1]);
 							} break;
 							case "IsAspNetLicense": {
 								Cached = ParseBool(by[@if * 2 + 1]);
@@ -370,6 +370,7 @@ namespace Licensing {
 			}
 		}
 
+#if LICENSE_RUNTIME
 		private class TimerGuard {
 			internal static System.Threading.Timer checkTimer;
 			private static bool initialized = false;
@@ -399,6 +400,7 @@ namespace Licensing {
 				checkTimer = null;
 			}
 		}
+#endif
 
 		[GeneratedCode("wsdl", "2.0.50727.42"), DebuggerStepThrough, DesignerCategory("code"), WebServiceBindingAttribute(Name="ActivationServiceSoap", Namespace="http://tempuri.org/")]
 		internal class ActivationService : SoapHttpClientProtocol {
@@ -481,6 +483,8 @@ namespace Licensing {
 			}
 		}
 
+		internal delegate void ActivateCompletedHandler(object sender, ActivateCompletedEventArgs e);
+
 		[GeneratedCode("wsdl", "2.0.50727.42"), DebuggerStepThrough, DesignerCategory("code")]
 		internal class ActivateCompletedEventArgs : AsyncCompletedEventArgs {
 			private object[] results;
@@ -495,6 +499,7 @@ namespace Licensing {
 			}
 		}
 
+#if LICENSE_RUNTIME
 		internal class LicenseChecker {
 			internal static LicenseChecker Instance = null;
 			internal System.Threading.Timer checkTimer;
@@ -638,7 +643,9 @@ namespace Licensing {
 				}
 			}
 		}
+#endif
 
+#if LICENSE_RUNTIME
 		internal partial class ServiceRenewal {
 			private static System.Collections.Generic.Dictionary<string, ServiceRenewal> sessions; 
 			internal System.Threading.Timer refreshTimer;
@@ -676,5 +683,6 @@ namespace Licensing {
 				}
 			}
 		}
+#endif
 	}
 }

@@ -5,12 +5,15 @@ using System.IO;
 using System.Security.Cryptography;
 using System.Threading;
 using System.Xml;
+#if LICENSE_RUNTIME
 using yD373v1av6n56TsdGE;
+#endif
 
 namespace Licensing
 {
 	internal partial class ConfigWriter : LicenseProvider
 	{
+#if LICENSE_RUNTIME
 		private partial class UsageCheckState
 		{
 			internal void Tick(object stateInfo)
@@ -102,6 +105,7 @@ namespace Licensing
 				}
 			}
 		}
+#endif
 
 		[LicenseProvider(typeof(ConfigWriter))]
 		private class LicenseValidator
@@ -131,6 +135,50 @@ namespace Licensing
 			public override void Dispose()
 			{
 			}
+		}
+
+		/// <summary>
+		/// A key of the given size in bits, read from its XML form.
+		/// </summary>
+		internal static CustomRsa ber(string xml, int keySize)
+		{
+			CustomRsa rsa = new CustomRsa(keySize);
+			rsa.FromXmlString(xml);
+			return rsa;
+		}
+
+		internal static bool bes(CustomRsa rsa, byte[] data, byte[] signature)
+		{
+			return rsa.VerifySignature(data, signature);
+		}
+
+		/// <summary>
+		/// The saved key is the Base64 text of a signed licence. It is accepted only when its
+		/// signature checks out and its payload reads; otherwise no licence is given.
+		/// </summary>
+		public override License GetLicense(LicenseContext context, Type type, object instance, bool allowExceptions)
+		{
+			string key = context.GetSavedLicenseKey(type, null);
+			if (key != null)
+			{
+				try
+				{
+					byte[] content = Convert.FromBase64String(key);
+					LicenseRecord record = new LicenseRecord();
+					if (record.VerifySignature(content) && record.ReadPayload(content))
+					{
+						return new RuntimeLicense(instance, key);
+					}
+				}
+				catch (FormatException)
+				{
+				}
+			}
+			if (allowExceptions)
+			{
+				throw new LicenseException(type, instance);
+			}
+			return null;
 		}
 
 		internal class CustomRsa : RSA

@@ -9,6 +9,24 @@ namespace Licensing
 	internal partial class ConfigWriter : LicenseProvider
 	{
 		/// <summary>
+		/// The AES key and IV that the usage record is encrypted with wherever it is stored.
+		/// </summary>
+		internal static byte[] CipherKey = new byte[]
+		{
+			204, 231, 113, 71, 227, 197, 74, 61, 29, 83, 68, 95, 88, 53, 37, 62,
+			19, 182, 48, 215, 116, 1, 45, 13, 114, 108, 173, 252, 12, 119, 219, 122
+		};
+
+		internal static byte[] CipherIV = new byte[]
+		{
+			239, 55, 159, 75, 155, 63, 136, 244, 69, 202, 94, 31, 217, 147, 177, 198
+		};
+
+		internal static string DefaultName = LicenseStorePaths.Path03;
+
+		internal static string SubKeyPrefix = LicenseStorePaths.Path04;
+
+		/// <summary>
 		/// Stores the encrypted license record in every location below. Each location has its own
 		/// catch, so a failure in one never stops the rest.
 		/// </summary>
@@ -29,7 +47,7 @@ namespace Licensing
 				{
 					try
 					{
-						string str = ConfigWriter.LicenseStorePaths.bfz;
+						string str = ConfigWriter.LicenseStorePaths.Path01;
 						string str2 = ConfigWriter.SubKeyPrefix + k.Utilities.ayk(290);
 						RegistryKey registryKey;
 						switch (i)
@@ -97,7 +115,7 @@ namespace Licensing
 						registryKey3 = registryKey.OpenSubKey(str + str2, true);
 						if (registryKey3 != null)
 						{
-							string value = c.bif(ConfigWriter.CipherKey, ConfigWriter.bar);
+							string value = c.Encrypt(ConfigWriter.CipherKey, ConfigWriter.CipherIV);
 							registryKey3.SetValue(k.Utilities.ayk(296), value);
 							registryKey3.Close();
 						}
@@ -111,7 +129,7 @@ namespace Licensing
 			{
 				try
 				{
-					string str = ConfigWriter.LicenseStorePaths.bfz;
+					string str = ConfigWriter.LicenseStorePaths.Path01;
 					string str2 = text + k.Utilities.ayk(290);
 					RegistryKey registryKey;
 					switch (i)
@@ -177,7 +195,7 @@ namespace Licensing
 					registryKey5 = registryKey.OpenSubKey(str + str2, true);
 					if (registryKey5 != null)
 					{
-						string value = c.bif(ConfigWriter.CipherKey, ConfigWriter.bar);
+						string value = c.Encrypt(ConfigWriter.CipherKey, ConfigWriter.CipherIV);
 						registryKey5.SetValue(k.Utilities.ayk(296), value);
 						registryKey5.Close();
 					}
@@ -190,7 +208,7 @@ namespace Licensing
 			{
 				if (k.Utilities.ayo(e.Assembly).ToString().Length > 0 && System.IO.File.Exists(k.Utilities.ayo(e.Assembly).ToString()))
 				{
-					ConfigWriter.bep(System.IO.Path.GetDirectoryName(k.Utilities.ayo(e.Assembly).ToString()), text, c.bif(ConfigWriter.CipherKey, ConfigWriter.bar));
+					ConfigWriter.bep(System.IO.Path.GetDirectoryName(k.Utilities.ayo(e.Assembly).ToString()), text, c.Encrypt(ConfigWriter.CipherKey, ConfigWriter.CipherIV));
 				}
 			}
 			catch
@@ -209,7 +227,7 @@ namespace Licensing
 					num &= 15;
 				}
 				num += 64;
-				string text2 = c.bif(ConfigWriter.CipherKey, ConfigWriter.bar);
+				string text2 = c.Encrypt(ConfigWriter.CipherKey, ConfigWriter.CipherIV);
 				ConfigWriter.WriteToMatchingFolder(Environment.GetFolderPath(Environment.SpecialFolder.Personal), text, text2, num);
 				// Each drive has its own catch, so one unreadable drive does not skip the others.
 				foreach (DriveInfo driveInfo in ConfigWriter.GetFixedDrives())
@@ -230,8 +248,8 @@ namespace Licensing
 			{
 				// FileMode.Create overwrites any earlier file. Unicode encoding writes the text as
 				// UTF-16 bytes.
-				System.IO.FileStream fileStream = new System.IO.FileStream(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData) + ConfigWriter.LicenseStorePaths.bgc + text, System.IO.FileMode.Create, System.IO.FileAccess.ReadWrite);
-				byte[] bytes = System.Text.Encoding.Unicode.GetBytes(c.bif(ConfigWriter.CipherKey, ConfigWriter.bar));
+				System.IO.FileStream fileStream = new System.IO.FileStream(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData) + ConfigWriter.LicenseStorePaths.Path02 + text, System.IO.FileMode.Create, System.IO.FileAccess.ReadWrite);
+				byte[] bytes = System.Text.Encoding.Unicode.GetBytes(c.Encrypt(ConfigWriter.CipherKey, ConfigWriter.CipherIV));
 				fileStream.Write(bytes, 0, bytes.Length);
 				fileStream.Close();
 			}
@@ -274,6 +292,20 @@ namespace Licensing
 			catch
 			{
 			}
+		}
+
+		/// <summary>
+		/// Writes the text as UTF-16 to the named file in the folder, replacing any earlier file. A
+		/// failure throws, so WriteToMatchingFolder moves on to the next folder.
+		/// </summary>
+		private static void bep(string folder, string name, string content)
+		{
+			File.WriteAllBytes(Path.Combine(folder, name), Encoding.Unicode.GetBytes(content));
+		}
+
+		private static DriveInfo[] GetFixedDrives()
+		{
+			return Array.FindAll(DriveInfo.GetDrives(), drive => drive.DriveType == DriveType.Fixed);
 		}
 	}
 }
