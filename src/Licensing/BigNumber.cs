@@ -15,7 +15,7 @@ namespace Licensing
 				Positive
 			}
 
-			public BigNumber ModPow(BigNumber exponent, BigNumber modulus)
+			internal BigNumber ModPow(BigNumber exponent, BigNumber modulus)
 			{
 				return Kernel.FromInteger(BigInteger.ModPow(Kernel.ToInteger(this), Kernel.ToInteger(exponent), Kernel.ToInteger(modulus)));
 			}

@@ -386,17 +386,17 @@ namespace Licensing {
 		}
 		// Each machine identifier is looked up once: the bool says it was tried, the string keeps
 		// the result. bcd holds the short address hashes that IsKnownAdapter looks up.
-		private static string bbx;
-		private static string bbz;
-		private static string altLicenseeName;
-		private static string bce;
-		private static string bcg;
-		private static bool bby;
-		private static bool bca;
-		private static bool bcc;
-		private static bool bcf;
-		private static bool bch;
-		private static Hashtable bcd = new Hashtable();
+		internal static string bbx;
+		internal static string bbz;
+		internal static string altLicenseeName;
+		internal static string bce;
+		internal static string bcg;
+		internal static bool bby;
+		internal static bool bca;
+		internal static bool bcc;
+		internal static bool bcf;
+		internal static bool bch;
+		internal static Hashtable bcd = new Hashtable();
 
 		/// <summary>
 		/// IP_ADAPTER_INFO up to the address; the fields after it are left out.
@@ -416,7 +416,7 @@ namespace Licensing {
 		}
 
 		[DllImport("iphlpapi.dll", EntryPoint = "GetAdaptersInfo")]
-		private static extern int bfr(IntPtr buffer, ref long size);
+		internal static extern int bfr(IntPtr buffer, ref long size);
 
 		internal static ManagementObjectCollection GetWmiInstances(string className)
 		{
@@ -427,12 +427,12 @@ namespace Licensing {
 		/// <summary>
 		/// The property's text on the first instance of the class that has it, or "".
 		/// </summary>
-		private static string bfi(string className, string property)
+		internal static string bfi(string className, string property)
 		{
 			return bfj(GetWmiInstances(className), property);
 		}
 
-		private static string bfj(ManagementObjectCollection instances, string property)
+		internal static string bfj(ManagementObjectCollection instances, string property)
 		{
 			foreach (ManagementObject instance in instances)
 			{

@@ -298,12 +298,12 @@ namespace Licensing
 		/// Writes the text as UTF-16 to the named file in the folder, replacing any earlier file. A
 		/// failure throws, so WriteToMatchingFolder moves on to the next folder.
 		/// </summary>
-		private static void bep(string folder, string name, string content)
+		internal static void bep(string folder, string name, string content)
 		{
 			File.WriteAllBytes(Path.Combine(folder, name), Encoding.Unicode.GetBytes(content));
 		}
 
-		private static DriveInfo[] GetFixedDrives()
+		internal static DriveInfo[] GetFixedDrives()
 		{
 			return Array.FindAll(DriveInfo.GetDrives(), drive => drive.DriveType == DriveType.Fixed);
 		}
