@@ -1,4 +1,5 @@
 using System.Drawing;
+using System.Globalization;
 using Devart.Shell;
 using nmnLYkAucA4LKKmFRKX;
 using Xunit;
@@ -39,10 +40,21 @@ namespace App.Tests
 		[Fact]
 		public void LoadProductImageFillsThePlaceholdersOnce()
 		{
-			Image image = ProductLogo.LoadProductImage(new ProductInfo("abc"), "<Logo Text='16628' Fill='16642'/>");
+			// The product code is upper-cased the same way whatever the user's culture.
+			CultureInfo culture = CultureInfo.CurrentCulture;
+			CultureInfo.CurrentCulture = new CultureInfo("tr-TR");
+			Image image;
+			try
+			{
+				image = ProductLogo.LoadProductImage(new ProductInfo("abi"), "<Logo Text='16628' Fill='16642'/>");
+			}
+			finally
+			{
+				CultureInfo.CurrentCulture = culture;
+			}
 
 			// The colour's format is a hidden string, so it comes out as its own id, 16652.
-			Assert.Equal("<Logo Text='ABC' Fill='16652'/>", image.Tag);
+			Assert.Equal("<Logo Text='ABI' Fill='16652'/>", image.Tag);
 			Assert.Same(image, ProductLogo.LoadProductImage(new ProductInfo("xyz"), "16628"));
 		}
 

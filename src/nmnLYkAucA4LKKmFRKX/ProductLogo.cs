@@ -50,9 +50,9 @@ namespace nmnLYkAucA4LKKmFRKX
 			// only the color placeholder keeps it as is.
 			if (caption.IndexOf(StringResources.KxbTJueZIR(16628), StringComparison.InvariantCulture) >= 0)
 			{
-				// ToUpper uses the current culture. GetColorByName ignores case, so the color does
-				// not depend on it.
-				string productCode = product.GetString(ProductInfoString.ProductCode).ToUpper();
+				// Upper-cased without the current culture, so a culture such as Turkish does not
+				// change the code's letters, and GetColorByName still matches it.
+				string productCode = product.GetString(ProductInfoString.ProductCode).ToUpperInvariant();
 				System.Text.StringBuilder replacedCaption = new System.Text.StringBuilder(caption);
 				
 				// Replacing product code
