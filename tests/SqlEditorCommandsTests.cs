@@ -3,7 +3,7 @@ using System.IO;
 using System.Linq;
 using Devart.DbForge;
 using Devart.Shell;
-using dBmrmtuQnELv6CmAbe;
+using App.SqlEditor;
 using Xunit;
 
 // The shell stand-in is static, so the tests run one at a time.

@@ -1,5 +1,5 @@
 using Devart.Shell;
-using dBmrmtuQnELv6CmAbe;
+using App.SqlEditor;
 
 namespace App
 {

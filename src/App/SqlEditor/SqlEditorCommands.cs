@@ -4,7 +4,7 @@ using Devart.Shell;
 using Devart.DbForge;
 using FZE21TVfTrNGcj2A8Gd;
 
-namespace dBmrmtuQnELv6CmAbe
+namespace App.SqlEditor
 {
 	/// <summary>
 	/// Holds only static registration code and handlers; the private constructor keeps it from
