@@ -1,7 +1,7 @@
 using System.Drawing;
 using System.Globalization;
 using Devart.Shell;
-using nmnLYkAucA4LKKmFRKX;
+using App.Branding;
 using Xunit;
 
 namespace App.Tests

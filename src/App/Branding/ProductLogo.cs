@@ -6,7 +6,7 @@ using Devart.Shell.Common;
 using Devart.Shell.Controls;
 using FZE21TVfTrNGcj2A8Gd;
 
-namespace nmnLYkAucA4LKKmFRKX
+namespace App.Branding
 {
 	class ProductLogo
 	{
