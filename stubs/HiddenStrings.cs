@@ -2,7 +2,7 @@
 // for itself, as invariant decimal text (418 -> "418").
 using System.Globalization;
 
-namespace FZE21TVfTrNGcj2A8Gd
+namespace App.Resources
 {
 	internal static class StringResources
 	{

@@ -4,7 +4,7 @@ using System.Drawing;
 using Devart.Shell;
 using Devart.Shell.Common;
 using Devart.Shell.Controls;
-using FZE21TVfTrNGcj2A8Gd;
+using App.Resources;
 
 namespace App.Branding
 {

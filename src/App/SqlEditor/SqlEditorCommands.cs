@@ -2,7 +2,7 @@ using System;
 
 using Devart.Shell;
 using Devart.DbForge;
-using FZE21TVfTrNGcj2A8Gd;
+using App.Resources;
 
 namespace App.SqlEditor
 {
