@@ -220,8 +220,8 @@ namespace App.SqlEditor
 			IDocument sqlEditor = ServiceManager.Documents.CreateDocument(DocumentUtils.GenerateSqlMoniker(String.Empty, StringResources.KxbTJueZIR(1732)), StringResources.KxbTJueZIR(1732), Guid.Empty, true, null, null, null);
 			if (doc != null)
 			{
-				((ISqlDocument)sqlEditor).ConnectionSupport = ((ISqlDocument)doc).ConnectionSupport;
-				((ISqlDocument)sqlEditor).DatabaseName = ((ISqlDocument)doc).DatabaseName;
+				((ISqlDocument)sqlEditor).ConnectionSupport = doc.ConnectionSupport;
+				((ISqlDocument)sqlEditor).DatabaseName = doc.DatabaseName;
 			}
 			ServiceManager.Windows.CreateDocumentWindow(sqlEditor);
 		}
