@@ -52,7 +52,7 @@ namespace App.SqlEditor
 				null, 
 				null, 
 				Guid.Empty);
-			// The next three items go into the same bar, ordered by position: 1010, then 3020,
+			// The next four items go into the same bar, ordered by position: 1010, then 3020,
 			// 3025 and 3030.
 			toolbars.AddBarControl(CommandBarControlType.Command,
 				StringResources.KxbTJueZIR(588),
